@@ -1,4 +1,5 @@
 using System;
+using log4net.Config;
 
 namespace SelreVik
 {
@@ -14,6 +15,8 @@ namespace SelreVik
 
         static int Main(string[] args)
         {
+            // The GlobalLogging logger writes to SelreVik.log as SelreVik.exe.config sets it up.
+            XmlConfigurator.Configure();
             string command = args.Length > 0 ? args[0] : string.Empty;
             // FOLDER and other optional arguments default to "".
             Func<int, string> arg = i => i < args.Length ? args[i] : string.Empty;
@@ -66,11 +69,14 @@ namespace SelreVik
                         Console.Error.WriteLine(Usage);
                         return 1;
                 }
+                CGlobalLogging.Info("SelreVik", command + " done");
                 return 0;
             }
             catch (Exception ex)
             {
                 Console.Error.WriteLine(ex.Message);
+                CGlobalLogging.Error("SelreVik", command + " failed: " + ex.Message);
+                new log.Log().WriteException(ex.ToString());
                 return 1;
             }
         }
