@@ -20,10 +20,10 @@ public class UpdateConfigTests
         Directory.SetCurrentDirectory(Base);
     }
 
-    static string Read(string xpath, string attribute, string file = ServiceConfig)
+    static string Read(string xpath, string attribute)
     {
         XmlDocument doc = new XmlDocument();
-        doc.Load(Path.Combine(Base, file));
+        doc.Load(Path.Combine(Base, ServiceConfig));
         return doc.SelectSingleNode(xpath).Attributes[attribute].Value;
     }
 
