@@ -43,6 +43,10 @@ public class UpdateConfigTests
         Assert.Equal("http://host1/SPLMService", Read("//appSettings/add[@key='Service']", "value"));
         Assert.StartsWith("server=localhost;", Read("//appSettings/add[@key='ConnectionStringServer']", "value"));
         Assert.Equal("http://host1/GreyhoundSE/SPLMService", Read("//services/service/endpoint", "address"));
+
+        Edit("<appSettings>", "<appSettings><!-- endpoints --><clear />");
+        Assert.True(new clsUpdateConfigClass().SetClientValue("host4"));
+        Assert.Equal("http://host4/SPLMService", Read("//appSettings/add[@key='Service']", "value"));
     }
 
     [Fact]
@@ -67,6 +71,7 @@ public class UpdateConfigTests
     [Fact]
     public void UpdateInstance_with_sql_login_writes_the_server_entry_that_ReadConfigValue_parses()
     {
+        Edit("<connectionStrings>", "<connectionStrings><!-- databases --><clear />");
         new clsUpdateConfigClass().UpdateInstance("sa", "pw", "db1", "Sales", "", "SQL");
 
         clsUpdateConfigClass config = new clsUpdateConfigClass();

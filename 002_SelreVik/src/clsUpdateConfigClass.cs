@@ -51,9 +51,9 @@ namespace SelreVik
                 foreach (XmlNode nodeaddurl in node)
                 {
                     // The server connection string key is skipped so that only endpoint URLs are
-                    // rewritten. Comment nodes have no Attributes, so they throw here and the
-                    // outer catch returns false.
-                    if (nodeaddurl.Attributes["key"].Value != "ConnectionStringServer")
+                    // rewritten. Comments and entries without a key, such as <clear />, fall to the
+                    // per-entry catch below.
+                    if (nodeaddurl.Attributes?["key"]?.Value != "ConnectionStringServer")
                     {
                         // Per-entry failures, such as a missing "value" attribute or a value with
                         // no slash after position 7, are swallowed so the remaining entries are
@@ -391,7 +391,7 @@ namespace SelreVik
                     // defaultDatabase is still switched.
                     foreach (XmlNode nodeElement in nodeConnection)
                     {
-                        if (nodeElement.Attributes["name"].Value == "ConnectionStringServer")
+                        if (nodeElement.Attributes?["name"]?.Value == "ConnectionStringServer")
                         {
                             nodeElement.Attributes["connectionString"].Value = strConnectionString;
                             break;
@@ -410,7 +410,7 @@ namespace SelreVik
                     
                     foreach (XmlNode nodeElement in nodeConnection)
                     {
-                        if (nodeElement.Attributes["name"].Value == "Connectionstring")
+                        if (nodeElement.Attributes?["name"]?.Value == "Connectionstring")
                         {
                             nodeElement.Attributes["connectionString"].Value = strConnectionString;
                             break;
@@ -439,7 +439,7 @@ namespace SelreVik
                 + "; Persist Security Info=false;";
             foreach (XmlNode nodeElement in nodeConnection)
             {
-                if (nodeElement.Attributes["name"].Value == "ConnectionstringAccess")
+                if (nodeElement.Attributes?["name"]?.Value == "ConnectionstringAccess")
                 {
                     nodeElement.Attributes["connectionString"].Value = strConnectionString;
                     break;
@@ -451,7 +451,7 @@ namespace SelreVik
 
         /// <summary>
         /// Reloads the file each time and replaces the shared xmlDoc field. Throws if there is no
-        /// connectionStrings section or if an entry lacks a name attribute.
+        /// connectionStrings section. Comments and entries without a name are passed over.
         /// </summary>
         public bool InstanceExists(string strKey, string foldername)
         {
@@ -460,7 +460,7 @@ namespace SelreVik
             XmlNode nodeConnection = xmlDoc.SelectSingleNode("configuration/connectionStrings");
             foreach (XmlNode nodeElement in nodeConnection)
             {
-                if (nodeElement.Attributes["name"].Value == strKey)
+                if (nodeElement.Attributes?["name"]?.Value == strKey)
                 {
                     return (true);
                 }
@@ -520,7 +520,7 @@ namespace SelreVik
                 foreach (XmlNode nodeaddurl in node)
                 {
 
-                    if (nodeaddurl.Attributes["name"].Value == "ConnectionstringAccess")
+                    if (nodeaddurl.Attributes?["name"]?.Value == "ConnectionstringAccess")
                     {
                         // Segment 1 is "Data Source=path", so strThird receives the file path.
                         string[] strAccesConString = nodeaddurl.Attributes["connectionString"].Value.Split(';');
@@ -529,7 +529,7 @@ namespace SelreVik
                         strThird = strSecond[1].ToString();
 
                     }
-                    else if (nodeaddurl.Attributes["name"].Value == "ConnectionStringServer")
+                    else if (nodeaddurl.Attributes?["name"]?.Value == "ConnectionStringServer")
                     {
                         // Parsing is positional. A value containing ';' or '=' would shift the
                         // fields, and an exception stops the whole loop silently.
@@ -551,7 +551,7 @@ namespace SelreVik
                             strIntSecurity = strSqluidFlag[1].ToString();
                         }
                     }
-                    else if (nodeaddurl.Attributes["name"].Value == "Connectionstring")
+                    else if (nodeaddurl.Attributes?["name"]?.Value == "Connectionstring")
                     {
                         // Expects the "server;Initial Catalog; Integrated Security" layout that
                         // UpdateInstance writes for Windows login.
