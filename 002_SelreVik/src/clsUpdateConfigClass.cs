@@ -653,7 +653,7 @@ namespace SelreVik
         /// <param name="cfgDocPath">File path for the configuration file</param>
         private void saveConfigDoc(XmlDocument cfgDoc, string cfgDocPath)
         {
-            XmlTextWriter writer;
+            XmlTextWriter writer = null;
             try
             {
                 // A null encoding makes XmlTextWriter write UTF-8. The existing file is
@@ -663,13 +663,18 @@ namespace SelreVik
 
                 cfgDoc.WriteTo(writer);
                 writer.Flush();
-                writer.Close();
             }
             catch
             {
                 // Rethrows so that callers see write failures, for example a locked file or
                 // missing permissions.
                 throw;
+            }
+            finally
+            {
+                // Closed on failure too, so the file is not left locked.
+                if (writer != null)
+                    writer.Close();
             }
         }
         #endregion

@@ -30,9 +30,11 @@ namespace log
                 // BaseDirectory ends with a separator, so log.txt lands beside the program.
                 string path = AppDomain.CurrentDomain.BaseDirectory + "log.txt";
                 // AppendText creates the file when absent and keeps earlier entries.
-                StreamWriter sw = File.AppendText(path);
-                sw.WriteLine(strException);     //　エラーログを指定したファイルに記入する
-                sw.Close();
+                // using closes the file even when the write fails.
+                using (StreamWriter sw = File.AppendText(path))
+                {
+                    sw.WriteLine(strException);     //　エラーログを指定したファイルに記入する
+                }
 
             }
             catch
