@@ -78,14 +78,14 @@ namespace SelreVik
                                     strEndpointText = "SPLMService";
                                 }
                                 strEndpointText = "http://" + ipaddress + "/" + strEndpointText;
-                                nodeaddurl.Attributes["value"].Value = strEndpointText;;
+                                nodeaddurl.Attributes["value"].Value = strEndpointText;
                             }
                             else if (nodeaddurl.Attributes["value"].Value.Contains("/SPLMService"))
                             {
                                 strEndpointText = nodeaddurl.Attributes["value"].Value.Substring(nodeaddurl.Attributes["value"].Value.IndexOf("/", 7));
                                 strEndpointText = strEndpointText.Substring(1);
                                 strEndpointText = "http://" + ipaddress + "/" + strEndpointText;
-                                nodeaddurl.Attributes["value"].Value = strEndpointText; ;
+                                nodeaddurl.Attributes["value"].Value = strEndpointText;
                             }
                             else if (nodeaddurl.Attributes["value"].Value.Contains("/Service"))
                             {
@@ -98,7 +98,7 @@ namespace SelreVik
                                     strEndpointText = "SPLMService";
                                 }
                                 strEndpointText = "http://" + ipaddress + "/" + strEndpointText;
-                                nodeaddurl.Attributes["value"].Value = strEndpointText; ;
+                                nodeaddurl.Attributes["value"].Value = strEndpointText;
                             }
                         }
                         catch
@@ -355,7 +355,6 @@ namespace SelreVik
         {
             xmlDoc = new System.Xml.XmlDocument();
             xmlDoc.Load(AppDomain.CurrentDomain.BaseDirectory + "\\" + "FENROTOR SPLMSelfStartService.exe.config");
-            XmlNode node = xmlDoc.SelectSingleNode("configuration/connectionStrings");
             return xmlDoc;
         }
 
@@ -366,7 +365,6 @@ namespace SelreVik
         /// </summary>
         public void UpdateInstance(string username, string pwd, string servername, string DBName, string foldername, string authmode)
         {
-            xmlDoc = new System.Xml.XmlDocument();
             string strConnectionString = string.Empty;
             loadFromConfig(foldername);
             
@@ -406,7 +404,6 @@ namespace SelreVik
                 {
                     strConnectionString = "server=" + servername + ";Initial Catalog=" + DBName
                         + "; Integrated Security=true;";
-                    int n = nodeConnection.ChildNodes.Count;
                     
                     foreach (XmlNode nodeElement in nodeConnection)
                     {
@@ -429,7 +426,6 @@ namespace SelreVik
         /// </summary>
         public void UpdateInstancemdb(string mdbPath, string folderName)
         {
-            xmlDoc = new System.Xml.XmlDocument();
             string strConnectionString = string.Empty;
             loadFromConfig(folderName);
             XmlNode nodeConnection = xmlDoc.SelectSingleNode("configuration/connectionStrings");
@@ -524,9 +520,8 @@ namespace SelreVik
                     {
                         // Segment 1 is "Data Source=path", so strThird receives the file path.
                         string[] strAccesConString = nodeaddurl.Attributes["connectionString"].Value.Split(';');
-                        string strFirst = strAccesConString[0].ToString();
-                        string[] strSecond = strAccesConString[1].ToString().Split('=');
-                        strThird = strSecond[1].ToString();
+                        string[] strSecond = strAccesConString[1].Split('=');
+                        strThird = strSecond[1];
 
                     }
                     else if (nodeaddurl.Attributes?["name"]?.Value == "ConnectionStringServer")
@@ -534,21 +529,21 @@ namespace SelreVik
                         // Parsing is positional. A value containing ';' or '=' would shift the
                         // fields, and an exception stops the whole loop silently.
                         string[] strSqlConString = nodeaddurl.Attributes["connectionString"].Value.Split(';');
-                        string[] strSqlServerNm = strSqlConString[0].ToString().Split('=');
-                        strSqlServerName = strSqlServerNm[1].ToString();
-                        string[] strSqlAuthMode = strSqlConString[1].ToString().Split('=');
-                        strSqlDatabase = strSqlAuthMode[1].ToString();
-                        string[] strSqlUser = strSqlConString[2].ToString().Split('=');
-                        strSqlUserId = strSqlUser[1].ToString();
-                        string[] strSqlpwd = strSqlConString[3].ToString().Split('=');
-                        strSqlPassword = strSqlpwd[1].ToString();
+                        string[] strSqlServerNm = strSqlConString[0].Split('=');
+                        strSqlServerName = strSqlServerNm[1];
+                        string[] strSqlDb = strSqlConString[1].Split('=');
+                        strSqlDatabase = strSqlDb[1];
+                        string[] strSqlUser = strSqlConString[2].Split('=');
+                        strSqlUserId = strSqlUser[1];
+                        string[] strSqlpwd = strSqlConString[3].Split('=');
+                        strSqlPassword = strSqlpwd[1];
                         // Segment 4 is " Integrated Security=false". The '=' check keeps
                         // strIntSecurity unchanged when the segment has no value.
-                        string strSqluidmode = strSqlConString[4].ToString();
+                        string strSqluidmode = strSqlConString[4];
                         string[] strSqluidFlag = strSqluidmode.Split('=');
-                        if (Convert.ToBoolean(strSqluidmode.Contains("=")))
+                        if (strSqluidmode.Contains("="))
                         {
-                            strIntSecurity = strSqluidFlag[1].ToString();
+                            strIntSecurity = strSqluidFlag[1];
                         }
                     }
                     else if (nodeaddurl.Attributes?["name"]?.Value == "Connectionstring")
@@ -556,13 +551,13 @@ namespace SelreVik
                         // Expects the "server;Initial Catalog; Integrated Security" layout that
                         // UpdateInstance writes for Windows login.
                         string[] strSqlWindowCon = nodeaddurl.Attributes["connectionString"].Value.Split(';');
-                        string[] strSqlWindowServerNm = strSqlWindowCon[0].ToString().Split('=');
-                        strSqlWindowServerName = strSqlWindowServerNm[1].ToString();
+                        string[] strSqlWindowServerNm = strSqlWindowCon[0].Split('=');
+                        strSqlWindowServerName = strSqlWindowServerNm[1];
 
-                        string[] strSqlWindowDb = strSqlWindowCon[1].ToString().Split('=');
-                        strSqlWindowDatabse = strSqlWindowDb[1].ToString();
-                        string[] strWindowUIDFlag = strSqlWindowCon[2].ToString().Split('=');
-                        strWindowsIntSecurity = strWindowUIDFlag[1].ToString();
+                        string[] strSqlWindowDb = strSqlWindowCon[1].Split('=');
+                        strSqlWindowDatabse = strSqlWindowDb[1];
+                        string[] strWindowUIDFlag = strSqlWindowCon[2].Split('=');
+                        strWindowsIntSecurity = strWindowUIDFlag[1];
                     }
                 }
             }
@@ -594,15 +589,15 @@ namespace SelreVik
             {
                 if (defaultConNode.Attributes["defaultDatabase"].Value == "ConnectionstringAccess")
                 {
-                    defaultconnectionString = defaultConNode.Attributes["defaultDatabase"].Value.ToString();
+                    defaultconnectionString = defaultConNode.Attributes["defaultDatabase"].Value;
                 }
                 else if (defaultConNode.Attributes["defaultDatabase"].Value == "ConnectionStringServer")
                 {
-                    defaultconnectionString = defaultConNode.Attributes["defaultDatabase"].Value.ToString();
+                    defaultconnectionString = defaultConNode.Attributes["defaultDatabase"].Value;
                 }
                 else if (defaultConNode.Attributes["defaultDatabase"].Value == "Connectionstring")
                 {
-                    defaultconnectionString = defaultConNode.Attributes["defaultDatabase"].Value.ToString();
+                    defaultconnectionString = defaultConNode.Attributes["defaultDatabase"].Value;
                 }
             }
             catch
@@ -615,9 +610,7 @@ namespace SelreVik
         #region Self start service config file
         public void SetServicePath(string FolderName)
         {
-            xmlDoc = new System.Xml.XmlDocument();
             string strServicesFilePath = string.Empty;
-            XmlDocument m_xmldservice = new XmlDocument();
             loadFromConfig(FolderName);
             // If the log4net file node is missing, the catch below swallows the error and the file
             // is re-saved unchanged.
