@@ -6,7 +6,7 @@ public class CGlobalLogging
 	/// One named logger shared process-wide; the configured "GlobalLogging" logger decides levels
 	/// and outputs.
 	/// </summary>
-	public static readonly ILog 	 		globallogging = LogManager.GetLogger	("GlobalLogging");
+	public static readonly ILog globallogging = LogManager.GetLogger("GlobalLogging");
 
 	// 基本 5個のログ関数を用意（Info Warn Error Debug Fatal）
 	// ↓こんな感じで呼び出して使う
